@@ -386,8 +386,16 @@ public class Controller : MonoBehaviour , IRewardedVideoAdListener
 
 		int count = 0;
 		int percentToAdd = 80 / sectionsToLoad;
+		list_ActiveSections.Clear ();
+		while (count < sectionsToLoad) {
+			list_ActiveSections.Add (GameObject.Instantiate (Resources.Load ("RoadElements/Section_" + count.ToString ()) as GameObject));
+			loadPercent = Mathf.Clamp (loadPercent + percentToAdd, 35, 80);
+			textLoading.text = "Loading... " + loadPercent.ToString () + "%";
+			RectTransformImage_ProgressBarProcess.localScale = new Vector3 (loadPercent * 0.01f, RectTransformImage_ProgressBarProcess.localScale.y, RectTransformImage_ProgressBarProcess.localScale.z);
+			count++;
 
-
+			yield return new WaitForEndOfFrame ();
+		}
 
 	
 		count = 0;
@@ -504,28 +512,29 @@ public class Controller : MonoBehaviour , IRewardedVideoAdListener
 			StartGame ();
 		}
 		StartPoint.instance.ReturnAll ();
+		StartCoroutine (TrackWorker ());
 	}
 
 	private void InitPlugins ()
 	{
 		Appodeal.setRewardedVideoCallbacks (this);
+		Appodeal.initialize (appKey, Appodeal.REWARDED_VIDEO);
+		OneSignal.Init ("YOUR_ONESIGNAL_APP_ID", "YOUR_GOOGLE_PROJECT_NUMBER", HandleNotification);
 	}
 
 
 	static void HandleNotification (string message,
 	                               Dictionary<string, object> additionalData, bool isActive)
 	{			
-		// Money is added only when a "money" key exists. Every value in the dictionary is then
-		// parsed with int.Parse, which throws on non-numeric text.
+		// Money is added only when a "money" key exists, and only that key's value is parsed with
+		// int.Parse. Other keys are ignored.
 		bool _haveMoneyAdd = additionalData != null && additionalData.ContainsKey ("money");
 		if (_haveMoneyAdd) {
-			foreach (KeyValuePair<string, object> _valuePair in additionalData) {
-				string _val = _valuePair.Value.ToString ();
-				int _money = PlayerPrefs.GetInt ("money");
-				_money += int.Parse (_val);
-				PlayerPrefs.SetInt ("money", _money);
-				PlayerPrefs.Save ();
-			}
+			string _val = additionalData ["money"].ToString ();
+			int _money = PlayerPrefs.GetInt ("money");
+			_money += int.Parse (_val);
+			PlayerPrefs.SetInt ("money", _money);
+			PlayerPrefs.Save ();
 		}
 	}
 

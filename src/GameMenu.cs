@@ -1,0 +1,6 @@
+public enum GameMenu
+{
+	shopPlayer,
+	shopBonus,
+	game
+}

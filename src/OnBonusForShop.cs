@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class OnBonusForShop : MonoBehaviour
+{
+	public int price;
+	public int level;
+}
