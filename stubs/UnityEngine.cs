@@ -484,7 +484,6 @@ namespace UnityEngine
 	public enum LightShadows
 	{
 		None,
-		Hard,
 		Soft
 	}
 
