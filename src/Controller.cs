@@ -221,17 +221,18 @@ public class Controller : MonoBehaviour , IRewardedVideoAdListener
 			GooglePlayGames.PlayGamesPlatform.Activate ();
 
 			// authenticate user:
-			Social.localUser.Authenticate ((bool success) => {
-				// The score is reported inside the authentication callback, and once more right
-				// away if the user is already signed in.
-				if (Social.localUser.authenticated)
-					Social.ReportScore (PlayerPrefs.GetInt ("BestScore"), "YOUR_LEADERBOARD_ID", delegate(bool success2) {
-						if (success2) {
-							((GooglePlayGames.PlayGamesPlatform)Social.Active).ShowLeaderboardUI ("YOUR_LEADERBOARD_ID");
-						}
-					});
-			});
-			if (Social.localUser.authenticated)
+			if (!Social.localUser.authenticated)
+				Social.localUser.Authenticate ((bool success) => {
+					// The score is reported inside the authentication callback, or right away if
+					// the user is already signed in.
+					if (Social.localUser.authenticated)
+						Social.ReportScore (PlayerPrefs.GetInt ("BestScore"), "YOUR_LEADERBOARD_ID", delegate(bool success2) {
+							if (success2) {
+								((GooglePlayGames.PlayGamesPlatform)Social.Active).ShowLeaderboardUI ("YOUR_LEADERBOARD_ID");
+							}
+						});
+				});
+			else
 				Social.ReportScore (PlayerPrefs.GetInt ("BestScore"), "YOUR_LEADERBOARD_ID", delegate(bool success) {
 					if (success) {
 						((GooglePlayGames.PlayGamesPlatform)Social.Active).ShowLeaderboardUI ("YOUR_LEADERBOARD_ID");
@@ -585,7 +586,8 @@ public class Controller : MonoBehaviour , IRewardedVideoAdListener
 			go.transform.position = new Vector3 (go.transform.position.x, go.transform.position.y, -222f);           
 		}
 
-		StartCoroutine (CurvedChanger ());
+		StopCoroutine ("CurvedChanger");
+		StartCoroutine ("CurvedChanger");
 
 		foreach (Transform _tra in StaticParams.player.GetComponentsInChildren<Transform>()) {
 			if (_tra.name == "LookAt") {
@@ -685,7 +687,8 @@ public class Controller : MonoBehaviour , IRewardedVideoAdListener
 		PlayerMoveVer3 _pm = StaticParams.player.GetComponent<PlayerMoveVer3> ();
 		StartCoroutine (_pm.Alive ());
 		_pm.NullParams ();
-		StartCoroutine (CurvedChanger ());
+		StopCoroutine ("CurvedChanger");
+		StartCoroutine ("CurvedChanger");
 		HealthController.instance.NullReturnHearts ();
 		GameTimer.instance.ResetTimer (30f);
 	}
@@ -895,15 +898,16 @@ public class Controller : MonoBehaviour , IRewardedVideoAdListener
 			GooglePlayGames.PlayGamesPlatform.Activate ();
 
 			// authenticate user:
-			Social.localUser.Authenticate ((bool success) => {
-				if (Social.localUser.authenticated)
-					Social.ReportScore (PlayerPrefs.GetInt ("BestScore"), "YOUR_LEADERBOARD_ID", delegate(bool success2) {
-						if (success2) {
-							((GooglePlayGames.PlayGamesPlatform)Social.Active).ShowLeaderboardUI ("YOUR_LEADERBOARD_ID");
-						}
-					});
-			});
-			if (Social.localUser.authenticated)
+			if (!Social.localUser.authenticated)
+				Social.localUser.Authenticate ((bool success) => {
+					if (Social.localUser.authenticated)
+						Social.ReportScore (PlayerPrefs.GetInt ("BestScore"), "YOUR_LEADERBOARD_ID", delegate(bool success2) {
+							if (success2) {
+								((GooglePlayGames.PlayGamesPlatform)Social.Active).ShowLeaderboardUI ("YOUR_LEADERBOARD_ID");
+							}
+						});
+				});
+			else
 				Social.ReportScore (PlayerPrefs.GetInt ("BestScore"), "YOUR_LEADERBOARD_ID", delegate(bool success2) {
 					if (success2) {
 						((GooglePlayGames.PlayGamesPlatform)Social.Active).ShowLeaderboardUI ("YOUR_LEADERBOARD_ID");

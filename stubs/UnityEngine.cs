@@ -213,7 +213,12 @@ namespace UnityEngine
 
 		public void StartCoroutine (string methodName)
 		{
-			StartCoroutine ((IEnumerator)Send (methodName));
+			new Routine { owner = this, steps = (IEnumerator)Send (methodName), method = methodName }.Step ();
+		}
+
+		public void StopCoroutine (string methodName)
+		{
+			Routine.list.RemoveAll (r => r.owner == this && r.method == methodName);
 		}
 
 		public static void print (object message)
@@ -227,6 +232,7 @@ namespace UnityEngine
 		internal static List<Routine> list = new List<Routine> ();
 		internal MonoBehaviour owner;
 		internal IEnumerator steps;
+		internal string method;
 		float due;
 		int frame;
 

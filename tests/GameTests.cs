@@ -251,7 +251,7 @@ public class GameTests
 		Action _lowerBest = () => PlayerPrefs.SetInt ("BestScore", 0);
 		Play (false, (Action)(() => Controller.timeToReportScore = 1), "2", "ButtonPlay_players", "35", _count,
 			_lowerBest, "ButtonPlay_players", "35", _count, _lowerBest, "ButtonPlay_players", "35", _count);
-		Assert.Equal (new [] { 0, 2, 2 }, _shown);
+		Assert.Equal (new [] { 0, 1, 1 }, _shown);
 	}
 
 	[Fact]
