@@ -3,7 +3,6 @@ using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
-using System.Collections.Generic;
 
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -113,8 +112,7 @@ public class Controller : MonoBehaviour , IRewardedVideoAdListener
 
 		// Devices reporting under 512 MB of system memory get shadows turned off.
 		if (SystemInfo.systemMemorySize < 512) {
-			Light _lig = GameObject.Find ("Directional Light").GetComponent<Light> ();
-			_lig.shadows = LightShadows.None;
+			GameObject.Find ("Directional Light").GetComponent<Light> ().shadows = LightShadows.None;
 			sectionsToLoad = 8;
 
 		}
@@ -207,7 +205,7 @@ public class Controller : MonoBehaviour , IRewardedVideoAdListener
 			}
 		});
 
-		((Helpers.Find ("ButtonBackToMenu", typeof(Button)) as Button).onClick).AddListener (delegate {
+		(Helpers.Find ("ButtonBackToMenu", typeof(Button)) as Button).onClick.AddListener (delegate {
 			StartCoroutine (StaticParams.AutoFade ("mainmenu", false));
 		});
 
@@ -341,8 +339,7 @@ public class Controller : MonoBehaviour , IRewardedVideoAdListener
 			yield return new WaitForEndOfFrame ();
 
 		}
-		Track _track = GameObject.Find ("Bonuses").GetComponent<Track> ();
-		_track.InstantiateCoins ();
+		GameObject.Find ("Bonuses").GetComponent<Track> ().InstantiateCoins ();
 
 
 		loadPercent = 15;
@@ -529,11 +526,9 @@ public class Controller : MonoBehaviour , IRewardedVideoAdListener
 	{			
 		// Money is added only when a "money" key exists, and only that key's value is parsed with
 		// int.Parse. Other keys are ignored.
-		bool _haveMoneyAdd = additionalData != null && additionalData.ContainsKey ("money");
-		if (_haveMoneyAdd) {
-			string _val = additionalData ["money"].ToString ();
+		if (additionalData != null && additionalData.ContainsKey ("money")) {
 			int _money = PlayerPrefs.GetInt ("money");
-			_money += int.Parse (_val);
+			_money += int.Parse (additionalData ["money"].ToString ());
 			PlayerPrefs.SetInt ("money", _money);
 			PlayerPrefs.Save ();
 		}
@@ -835,7 +830,7 @@ public class Controller : MonoBehaviour , IRewardedVideoAdListener
 	{
 		textScore_InGame.text = ((int)StaticParams.score).ToString ();   
 		// Coins are read from PlayerPrefs every frame, so money saved elsewhere shows up at once.
-		textCoins_InGame.text = (PlayerPrefs.GetInt ("money")).ToString ();
+		textCoins_InGame.text = PlayerPrefs.GetInt ("money").ToString ();
 	}
 
 	void OnApplicationQuit ()
