@@ -249,6 +249,9 @@ namespace UnityEngine
 		internal static void Resume ()
 		{
 			foreach (Routine _routine in list.ToArray ()) {
+				// A routine stopped by one resumed earlier in this frame is no longer in the list.
+				if (!list.Contains (_routine))
+					continue;
 				if (!_routine.owner) {
 					list.Remove (_routine);
 				} else if (_routine.frame < Time.frame && Time.time >= _routine.due - 0.001f) {
